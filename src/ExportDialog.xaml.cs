@@ -7,7 +7,6 @@ using System.Windows.Media.Effects;
 using Syncfusion.Windows.Shared;
 using System.Windows.Documents;
 using System.Windows.Controls.Primitives;
-using System.Windows.Interactivity;
 namespace MetroGraphicsPackage
 {
     /// <summary>

@@ -32,7 +32,7 @@ namespace MetroGraphicsPackage
             // laid out. A fractional size is truncated, and a zero size makes the constructor
             // throw.
             RenderTargetBitmap rtb = new RenderTargetBitmap((int)controlSize.Width, (int)controlSize.Height, 96d, 96d, PixelFormats.Pbgra32);
-            if (settings == CopySettings.WhiteBackground)
+            if (settings == CopySettings.Office)
                 SetAppropriateBackground(control, true);
 
             var parentDialog = VisualUtils.FindAncestor(control, typeof(IconProjectDialog)) as IconProjectDialog;
@@ -49,12 +49,12 @@ namespace MetroGraphicsPackage
             // The white background is set only while this render runs and is put back to
             // transparent right after it.
             rtb.Render(control);
-            if (settings == CopySettings.WhiteBackground)
+            if (settings == CopySettings.Office)
                 SetAppropriateBackground(control, false);
             encoder.Frames.Add(BitmapFrame.Create(rtb));
             using (MemoryStream stream = new MemoryStream())
             {
-                if (settings == CopySettings.WhiteBackground)
+                if (settings == CopySettings.Office)
                 {
                     Clipboard.SetImage(rtb);
                 }

@@ -15,7 +15,6 @@ using System.Windows.Markup;
 using System.Windows.Media.Animation;
 using Syncfusion.Windows.Shared;
 using Syncfusion.Windows.Tools.Controls;
-using MetroStudio;
 
 namespace MetroGraphicsPackage
 {

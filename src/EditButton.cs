@@ -1,0 +1,8 @@
+using System.Windows.Controls;
+
+namespace MetroGraphicsPackage
+{
+    public class EditButton : Button
+    {
+    }
+}

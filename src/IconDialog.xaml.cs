@@ -1,0 +1,10 @@
+namespace MetroGraphicsPackage
+{
+    public partial class IconDialog : IconDialogWindow
+    {
+        public IconDialog()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using System.Windows.Controls;
+
+namespace MetroGraphicsPackage
+{
+    public partial class IconProjectView : UserControl
+    {
+        public IconProjectView()
+        {
+            InitializeComponent();
+        }
+
+        public Viewbox GetXAML()
+        {
+            return null;
+        }
+    }
+}
