@@ -1,0 +1,52 @@
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using MetroGraphicsPackage.MetroService;
+using UpdateService;
+using Xunit;
+
+namespace MetroGraphicsPackage.Tests
+{
+    public class UpdateServiceTests
+    {
+        private const string Link = "http://localhost/download";
+
+        /// <summary>
+        /// Starts the stand-in update service on a free loopback port with the given latest
+        /// version and asks it, through the client, about the program's own product version
+        /// (1.0.0, plus the commit when built from git), as Shell does.
+        /// </summary>
+        private static string CheckForUpdates(string latest)
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            string prefix = "http://localhost:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+            probe.Stop();
+            HttpListener server = UpdateServer.Start(prefix, latest, Link);
+            try
+            {
+                MetroStudioServiceSoapClient service = new MetroStudioServiceSoapClient(new BasicHttpBinding(),
+                    new EndpointAddress(prefix + "MetroStudioService.asmx"));
+                string version = FileVersionInfo.GetVersionInfo(typeof(MetroStudioServiceSoapClient).Assembly.Location).ProductVersion;
+                return service.CheckForUpdates(version);
+            }
+            finally
+            {
+                server.Close();
+            }
+        }
+
+        [Fact]
+        public void CheckForUpdates_OlderVersionGetsTheDownloadLink()
+        {
+            Assert.Equal(Link, CheckForUpdates("1.0.1"));
+        }
+
+        [Fact]
+        public void CheckForUpdates_LatestVersionGetsNull()
+        {
+            Assert.Null(CheckForUpdates("1.0.0"));
+        }
+    }
+}
