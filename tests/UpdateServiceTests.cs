@@ -15,7 +15,7 @@ namespace MetroGraphicsPackage.Tests
         /// <summary>
         /// Starts the stand-in update service on a free loopback port with the given latest
         /// version and asks it, through the client, about the program's own product version
-        /// (1.0.0, plus the commit when built from git), as Shell does.
+        /// (1.0.0), as Shell does.
         /// </summary>
         private static string CheckForUpdates(string latest)
         {

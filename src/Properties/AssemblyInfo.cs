@@ -1,8 +1,5 @@
-using System.Runtime.CompilerServices;
 using System.Windows;
 
 // The controls that set DefaultStyleKey (DropButton, DropProjectButton, IconBoxItem,
 // IconDialogWindow, AppBarButton) find their styles in Themes/Generic.xaml of this assembly.
 [assembly: ThemeInfo(ResourceDictionaryLocation.None, ResourceDictionaryLocation.SourceAssembly)]
-// The tests reach the internal XML tokenizer.
-[assembly: InternalsVisibleTo("MetroGraphicsPackage.Tests")]

@@ -61,7 +61,7 @@ namespace UpdateService
         /// <summary>
         /// Reads the version element of the CheckForUpdates request and answers with the download
         /// link when that version is older than the latest one, and with no result otherwise.
-        /// Build metadata after '+' (as in the program's product version 1.0.0+commit) is ignored.
+        /// Build metadata after '+' (e.g. 1.0.0+abc) is ignored.
         /// A request that can't be read gets status 500.
         /// </summary>
         static void Answer(HttpListenerContext context, Version latest, string link)
