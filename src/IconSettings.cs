@@ -127,10 +127,11 @@ namespace MetroGraphicsPackage
 
         /// <summary>
         /// A character icon's path follows its character, font and size; other icons keep theirs.
+        /// A size of 0 (PropertiesView passes through it before it sets 16) draws nothing.
         /// </summary>
         private void UpdateCharacterIcon()
         {
-            if (icon != null && icon.HasCharacterMap && character != null && fontFamily != null && customSize.HasValue)
+            if (icon != null && icon.HasCharacterMap && character != null && fontFamily != null && customSize > 0)
                 icon.UpdateCharacterIcon();
         }
 
