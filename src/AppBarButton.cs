@@ -3,8 +3,20 @@ using System.Windows.Controls;
 
 namespace MetroGraphicsPackage
 {
+    /// <summary>
+    /// A button of the project dialog's app bar: its content drawn in a circle with its Text
+    /// under it; the look is the style keyed to this type in Themes/Generic.xaml.
+    /// </summary>
     public class AppBarButton : Button
     {
+        public AppBarButton()
+        {
+            this.DefaultStyleKey = typeof(AppBarButton);
+        }
+
+        /// <summary>
+        /// The label shown under the content.
+        /// </summary>
         public string Text
         {
             get { return (string)GetValue(TextProperty); }
