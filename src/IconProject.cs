@@ -219,14 +219,70 @@ namespace MetroGraphicsPackage
         }
         #endregion
 
+        #region XAML
+        private static readonly XNamespace presentation = "http://schemas.microsoft.com/winfx/2006/xaml/presentation";
+        private static readonly XNamespace xaml = "http://schemas.microsoft.com/winfx/2006/xaml";
+        /// <summary>
+        /// The icons that the XAML page shows, kept for CreateAppBarStyle.
+        /// </summary>
+        private List<Icon> xamlIcons = new List<Icon>();
+
+        /// <summary>
+        /// Shows the resource dictionary of the list's selected icons (all of them when none is
+        /// selected), in list order, on the XAML page of the project dialog holding the list, and
+        /// turns the dialog to that page: each icon is a Path keyed by its name.
+        /// </summary>
         public void GetResourceDictionary(IconBox box)
         {
+            xamlIcons = box.Items.Cast<Icon>().Where(icon => box.SelectedItems.Count == 0 || box.SelectedItems.Contains(icon)).ToList();
+            XElement dictionary = NewDictionary();
+            foreach (Icon icon in xamlIcons)
+                dictionary.Add(ToPath(icon, new XAttribute(xaml + "Key", icon.Name ?? "")));
+            IconProjectDialog dialog = Syncfusion.Windows.Shared.VisualUtils.FindAncestor(box, typeof(IconProjectDialog)) as IconProjectDialog;
+            dialog.sourcecodeview.PathSource = dictionary.ToString();
+            dialog.View.SelectedIndex = 1;
+            // The XAML button now leads back to the icons.
+            dialog.xaml.Text = "Icons";
         }
 
+        /// <summary>
+        /// The XAML of an app bar button style for each icon of the XAML page: based on
+        /// AppBarButtonStyle, named after the icon, with its Path as content.
+        /// </summary>
         public string CreateAppBarStyle()
         {
-            return "";
+            XElement dictionary = NewDictionary();
+            foreach (Icon icon in xamlIcons)
+            {
+                dictionary.Add(new XElement(presentation + "Style",
+                    new XAttribute(xaml + "Key", icon.Name + "AppBarButtonStyle"),
+                    new XAttribute("TargetType", "Button"),
+                    new XAttribute("BasedOn", "{StaticResource AppBarButtonStyle}"),
+                    new XElement(presentation + "Setter", new XAttribute("Property", "AutomationProperties.Name"), new XAttribute("Value", icon.Name ?? "")),
+                    new XElement(presentation + "Setter", new XAttribute("Property", "Content"),
+                        new XElement(presentation + "Setter.Value", ToPath(icon)))));
+            }
+            return dictionary.ToString();
         }
+
+        private static XElement NewDictionary()
+        {
+            return new XElement(presentation + "ResourceDictionary",
+                new XAttribute("xmlns", presentation.NamespaceName),
+                new XAttribute(XNamespace.Xmlns + "x", xaml.NamespaceName));
+        }
+
+        /// <summary>
+        /// The icon's geometry as a Path in its icon brush, stretched uniformly to its room.
+        /// </summary>
+        private static XElement ToPath(Icon icon, params object[] attributes)
+        {
+            return new XElement(presentation + "Path", attributes,
+                new XAttribute("Data", icon.Source.Data.ToString(CultureInfo.InvariantCulture)),
+                new XAttribute("Fill", Convert.ToString(icon.Settings.IconBrush, CultureInfo.InvariantCulture)),
+                new XAttribute("Stretch", "Uniform"));
+        }
+        #endregion
 
         #region Property Changed Notifier
         public event PropertyChangedEventHandler PropertyChanged;
