@@ -9,5 +9,14 @@ namespace MetroGraphicsPackage
         {
             return new IconBoxItem() { iconBox = this };
         }
+
+        public bool IsEditable
+        {
+            get { return (bool)GetValue(IsEditableProperty); }
+            set { SetValue(IsEditableProperty, value); }
+        }
+
+        public static readonly DependencyProperty IsEditableProperty =
+            DependencyProperty.Register("IsEditable", typeof(bool), typeof(IconBox), new UIPropertyMetadata(false));
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -56,6 +58,7 @@ namespace MetroGraphicsPackage
             this.PreviewKeyDown += new KeyEventHandler(IconProjectDialog_PreviewKeyDown);
             this.PreviewMouseDown += new MouseButtonEventHandler(IconProjectDialog_PreviewMouseDown);
             this.sourcecodeview.Xamltab.SelectionChanged += new SelectionChangedEventHandler(Xamltab_SelectionChanged);
+            this.spriteOptions.save.Click += new RoutedEventHandler(SaveSprite);
         }
 
         private void Xamltab_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -152,8 +155,7 @@ namespace MetroGraphicsPackage
                         foreach (var item in iconproject.Icons)
                         {
                             // Choosing not to save puts back the cached settings, name and brush
-                            // of every icon. This needs cache to be set on each icon, and it is
-                            // set only for icons that took part in a multi-selection.
+                            // of every icon; the caches are taken when the dialog loads.
                             item.Settings = item.cache;
                             item.Name = string.IsNullOrEmpty(item.cache.name) ? item.Name : item.cache.name;
                             item.ClonedPath.Fill = item.cache.IconBrush;
@@ -218,7 +220,17 @@ namespace MetroGraphicsPackage
             Dispatcher.BeginInvoke(DispatcherPriority.Loaded, new Action(() =>
             {
                 this.DataContext = this.iconproject;
+                // Every icon's settings and name are cached as the dialog opens, so that closing
+                // without saving can put back any icon, not only those of a multi-selection.
+                foreach (Icon item in this.iconproject.Icons)
+                {
+                    item.cache = this.iconproject.Clone(item.Settings) as IconSettings;
+                    item.cache.name = item.Name;
+                }
                 this.ProjectListBox.SelectAll();
+                // An empty project changes no selection, so its buttons are set here.
+                if (this.ProjectListBox.Items.Count == 0)
+                    ValidatePropertiesView();
 
                 this.dirty.Opacity = 1;
                 // Containers for items 20 to 99 that are not generated yet are forced by measuring
@@ -239,6 +251,7 @@ namespace MetroGraphicsPackage
                     }
 
                 }
+                this.loading.Visibility = Visibility.Collapsed;
             }));
         }
 
@@ -330,6 +343,8 @@ namespace MetroGraphicsPackage
                 {
                     this.View.SelectedIndex = 0;
                     this.xaml.Text = "XAML";
+                    // Rename and Delete, turned off on the XAML page, follow the selection again.
+                    ValidatePropertiesView();
                 }
            
         }
@@ -353,13 +368,14 @@ namespace MetroGraphicsPackage
         {
             if (popup.IsOpen)
                 popup.IsOpen = false;
-            ValidatePropertiesView();
             // Canupdate is turned back on only for selection changes that do not come from the
-            // XAML or back buttons.
+            // XAML or back buttons, before the properties view is validated, so that such a
+            // change updates it.
             if (!xaml.IsFocused && !backToIcon.IsFocused)
             {
                 Canupdate = true;
             }
+            ValidatePropertiesView();
 
         }
 
@@ -594,6 +610,131 @@ namespace MetroGraphicsPackage
         private void ProjectListBox_GotFocus(object sender, RoutedEventArgs e)
         {
             this.CanEnable = true;
+        }
+
+        /// <summary>
+        /// A view of the icon laid out in the hidden host, as copying and exporting render it at
+        /// its laid-out size; the caller clears the host afterwards.
+        /// </summary>
+        IconProjectView HostView(Icon icon)
+        {
+            IconProjectView view = new IconProjectView() { DataContext = icon };
+            this.host.Children.Add(view);
+            this.host.UpdateLayout();
+            return view;
+        }
+
+        /// <summary>
+        /// Copies the one selected icon to the clipboard with the copy setting, as the icon dialog
+        /// does.
+        /// </summary>
+        private void CopyIcon(object sender, RoutedEventArgs e)
+        {
+            Icon icon = this.ProjectListBox.SelectedItem as Icon;
+            icon.Copy(HostView(icon));
+            this.host.Children.Clear();
+        }
+
+        /// <summary>
+        /// Starts the in-place rename of the selected item (the first one of several).
+        /// </summary>
+        private void RenameIcon(object sender, RoutedEventArgs e)
+        {
+            IconBoxItem item = this.ProjectListBox.ItemContainerGenerator.ContainerFromItem(this.ProjectListBox.SelectedItem) as IconBoxItem;
+            if (item != null)
+                item.GoToEditMode();
+        }
+
+        /// <summary>
+        /// Moves the selected icons to DeletedIcons, with their settings and name cached, so that
+        /// closing without saving puts them back, and marks the project dirty.
+        /// </summary>
+        private void DeleteIcons(object sender, RoutedEventArgs e)
+        {
+            foreach (Icon item in this.ProjectListBox.SelectedItems.Cast<Icon>().ToList())
+            {
+                if (item.cache == null)
+                {
+                    item.cache = this.iconproject.Clone(item.Settings) as IconSettings;
+                    item.cache.name = item.Name;
+                }
+                this.iconproject.Icons.Remove(item);
+                this.iconproject.DeletedIcons.Add(item);
+            }
+            this.iconproject.IsDirty = true;
+        }
+
+        /// <summary>
+        /// Asks for a folder and a format, then saves each selected icon there as its name plus
+        /// the format's extension: the drawing itself for XAML, a render of it otherwise.
+        /// </summary>
+        private void Export(object sender, RoutedEventArgs e)
+        {
+            ExportDialog dialog = new ExportDialog() { Owner = this };
+            // The dialog reads both when it loads.
+            dialog.iconProject = this.iconproject;
+            dialog.FileTypes = new List<FileType>()
+            {
+                new FileType() { TypeName = "PNG image (*.png)", Extension = ".png" },
+                new FileType() { TypeName = "Bitmap Image (*.bmp)", Extension = ".bmp" },
+                new FileType() { TypeName = "JPEG file (*.jpeg)", Extension = ".jpeg" },
+                new FileType() { TypeName = "GIF Image (*.gif)", Extension = ".gif" },
+                new FileType() { TypeName = "Icon file (*.ico)", Extension = ".ico" },
+                new FileType() { TypeName = "Tiff image (*.tiff)", Extension = ".tiff" },
+                new FileType() { TypeName = "XAML (*.xaml)", Extension = ".xaml" }
+            };
+            if (dialog.ShowDialog() == true)
+            {
+                Directory.CreateDirectory(dialog.FolderName);
+                foreach (Icon icon in this.ProjectListBox.SelectedItems)
+                {
+                    IconProjectView view = HostView(icon);
+                    string file = System.IO.Path.Combine(dialog.FolderName, icon.Name + dialog.Extension);
+                    if (dialog.Extension == ".xaml")
+                        IconUtils.Save(view.GetXAML(), file);
+                    else
+                        IconUtils.Save(view.MainGrid, file);
+                }
+                this.host.Children.Clear();
+            }
+        }
+
+        /// <summary>
+        /// Saves one image of the selected icons (all of them when none is selected), in list
+        /// order side by side in the sprite's orientation on its background, to a file the user
+        /// picks. The panel gets explicit sizes, as SaveSpriteImage renders at Width and Height:
+        /// the icons' sizes summed along the orientation, the largest across it.
+        /// </summary>
+        void SaveSprite(object sender, RoutedEventArgs e)
+        {
+            Microsoft.Win32.SaveFileDialog dlg = new Microsoft.Win32.SaveFileDialog();
+            dlg.FileName = this.iconproject.Name;
+            dlg.Filter = "PNG image(*.png)|*.png|JPEG file(*.jpeg)|*.jpeg|GIF Image(*.gif)|*.gif|Bitmap Image (*.bmp)|*.bmp";
+            if (dlg.ShowDialog() == true)
+            {
+                SpriteSettings settings = this.iconproject.SpriteSettings;
+                StackPanel panel = new StackPanel() { Orientation = settings.Orientation, Background = settings.Background, Width = 0, Height = 0 };
+                foreach (Icon icon in this.ProjectListBox.Items)
+                {
+                    if (this.ProjectListBox.SelectedItems.Count > 0 && !this.ProjectListBox.SelectedItems.Contains(icon))
+                        continue;
+                    double size = icon.Settings.CustomSize.GetValueOrDefault();
+                    panel.Children.Add(new IconProjectView() { DataContext = icon });
+                    if (settings.Orientation == Orientation.Horizontal)
+                    {
+                        panel.Width += size;
+                        panel.Height = Math.Max(panel.Height, size);
+                    }
+                    else
+                    {
+                        panel.Height += size;
+                        panel.Width = Math.Max(panel.Width, size);
+                    }
+                }
+                this.host.Children.Add(panel);
+                IconUtils.SaveSpriteImage(panel, dlg.FileName);
+                this.host.Children.Clear();
+            }
         }
 
 
