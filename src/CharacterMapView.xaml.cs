@@ -89,6 +89,9 @@ namespace MetroGraphicsPackage
             text.Focus();
                 text.SelectAll();
                 text.BeginChange();
+                // The icon comes from DataContext at load time, before SortFontsList selects a
+                // font, because FontsChanged stores that font in the icon's settings.
+                icon = this.DataContext as Icon;
                 // SortFontsList replaces the fonts ItemsSource with a sorted copy and selects
                 // Webdings, so the ">" placeholder is drawn in that font.
                 SortFontsList();
@@ -100,9 +103,7 @@ namespace MetroGraphicsPackage
                 // fires more than once.
                 Application.Current.MainWindow.PreviewKeyDown -= MainWindow_PreviewKeyDown;
                 Application.Current.MainWindow.PreviewKeyDown += MainWindow_PreviewKeyDown;
-                // The icon comes from DataContext at load time, and UpdateTextIcon then builds its
-                // first path from the ">" text.
-                icon = this.DataContext as Icon;
+                // UpdateTextIcon then builds the icon's first path from the ">" text.
                 UpdateTextIcon();
         }
         /// <summary>

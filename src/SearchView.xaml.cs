@@ -87,6 +87,15 @@ namespace MetroGraphicsPackage
                 base.OnPreviewKeyDown(e);
             }
 
+        /// <summary>
+        /// Back returns to the icon groups, as Escape does. Shell's search box clears itself when
+        /// it loses focus to this button.
+        /// </summary>
+        private void Back_Click(object sender, RoutedEventArgs e)
+        {
+            viewModel.SelectedIndex = 0;
+        }
+
         private ViewModel viewModel;
         private DispatcherTimer timer;
         int index=0;
