@@ -30,8 +30,6 @@ namespace MetroGraphicsPackage
                     view = VisualUtils.FindAncestor(this, typeof(CharacterMapView)) as CharacterMapView;
                 if (dropbutton == null)
                 { dropbutton = ((Shell)Application.Current.MainWindow).projecttray.dropbutton; }
-                DragAdornerHelper.DragStarted = true;
-
                 List<Icon> payload = new List<Icon>();
                 Icon icon = new Icon();
                 icon.Name = "Character";
@@ -39,8 +37,7 @@ namespace MetroGraphicsPackage
                 icon.Source = view.GetPath(charcter.Text);
                 icon.RefineClonedPath();
                 payload.Add(icon);
-                DragAdornerHelper.PayLoad = payload;
-                DragDrop.DoDragDrop(this, charcter.Text, DragDropEffects.Move);
+                DragAdornerHelper.DragIcons(this, payload);
             }
             base.OnMouseLeave(e);
         }
