@@ -37,6 +37,23 @@ namespace MetroGraphicsPackage.Tests
             }
         }
 
+        /// <summary>
+        /// With no update service listening, the call fails with a communication error, which
+        /// Shell shows as "Cannot connect to server.".
+        /// </summary>
+        [Fact]
+        public void CheckForUpdates_NoServiceFailsToConnect()
+        {
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            MetroStudioServiceSoapClient service = new MetroStudioServiceSoapClient(new BasicHttpBinding(),
+                new EndpointAddress("http://localhost:" + port + "/MetroStudioService.asmx"));
+
+            Assert.ThrowsAny<CommunicationException>(() => service.CheckForUpdates("1.0.0"));
+        }
+
         [Fact]
         public void CheckForUpdates_OlderVersionGetsTheDownloadLink()
         {
