@@ -18,10 +18,5 @@ namespace MetroGraphicsPackage
         }
 
         public bool HasCharacterMap { get; set; }
-
-        public override string ToString()
-        {
-            return Name;
-        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Media;
@@ -87,12 +86,12 @@ namespace MetroGraphicsPackage
         }
 
         /// <summary>
-        /// Appends the icons just added to the project to its file; with rewrite, writes the whole
-        /// project instead.
+        /// Appends the icons just added to the project to its file (the caller has found it on
+        /// disk); with rewrite, writes the whole project instead.
         /// </summary>
         public void UpdateIconProject(List<Icon> newIcons, bool rewrite)
         {
-            if (rewrite || !File.Exists(FilePath))
+            if (rewrite)
             {
                 Save();
                 return;

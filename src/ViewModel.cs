@@ -190,7 +190,7 @@ namespace MetroGraphicsPackage
         /// </summary>
         public void OpenIconProject(string path)
         {
-            if (iconProjects.Any(project => string.Equals(project.FilePath, path, StringComparison.OrdinalIgnoreCase)))
+            if (FindProject(path) != null)
                 return;
             IconProject iconProject = new IconProject(this, path);
             if (File.Exists(path))
@@ -198,13 +198,24 @@ namespace MetroGraphicsPackage
             iconProjects.Add(iconProject);
         }
 
+        /// <summary>
+        /// Puts the project on the tray in place of an entry for the same file.
+        /// </summary>
         private void PutOnTray(IconProject project)
         {
-            IconProject previous = iconProjects.FirstOrDefault(p => string.Equals(p.FilePath, project.FilePath, StringComparison.OrdinalIgnoreCase));
+            IconProject previous = FindProject(project.FilePath);
             if (previous != null)
                 iconProjects[iconProjects.IndexOf(previous)] = project;
             else
                 iconProjects.Add(project);
+        }
+
+        /// <summary>
+        /// The tray's entry for the file, or null.
+        /// </summary>
+        private IconProject FindProject(string path)
+        {
+            return iconProjects.FirstOrDefault(project => string.Equals(project.FilePath, path, StringComparison.OrdinalIgnoreCase));
         }
         #endregion
 

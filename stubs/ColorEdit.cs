@@ -10,7 +10,7 @@ namespace Syncfusion.Windows.Shared
     {
         public static readonly DependencyProperty ColorProperty =
             DependencyProperty.Register("Color", typeof(Color), typeof(ColorEdit),
-            new FrameworkPropertyMetadata(Colors.White, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, OnColorChanged));
+            new PropertyMetadata(Colors.White, OnColorChanged));
 
         private readonly Slider[] sliders = new Slider[4];
         private readonly Border preview = new Border() { Height = 20, Margin = new Thickness(2) };

@@ -33,7 +33,7 @@ namespace Syncfusion.Windows.Tools.Controls
         {
             for (int i = 0; i < Items.Count; i++)
             {
-                UIElement page = ItemContainerGenerator.ContainerFromIndex(i) as UIElement ?? Items[i] as UIElement;
+                UIElement page = Items[i] as UIElement;
                 if (page != null)
                     page.Visibility = i == SelectedIndex ? Visibility.Visible : Visibility.Collapsed;
             }

@@ -13,10 +13,6 @@ namespace MetroGraphicsPackage.MetroService {
         
         public CheckForUpdatesRequest() {
         }
-        
-        public CheckForUpdatesRequest(MetroGraphicsPackage.MetroService.CheckForUpdatesRequestBody Body) {
-            this.Body = Body;
-        }
     }
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -29,10 +25,6 @@ namespace MetroGraphicsPackage.MetroService {
         public string version;
         
         public CheckForUpdatesRequestBody() {
-        }
-        
-        public CheckForUpdatesRequestBody(string version) {
-            this.version = version;
         }
     }
     
@@ -47,10 +39,6 @@ namespace MetroGraphicsPackage.MetroService {
         
         public CheckForUpdatesResponse() {
         }
-        
-        public CheckForUpdatesResponse(MetroGraphicsPackage.MetroService.CheckForUpdatesResponseBody Body) {
-            this.Body = Body;
-        }
     }
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
@@ -63,10 +51,6 @@ namespace MetroGraphicsPackage.MetroService {
         public string CheckForUpdatesResult;
         
         public CheckForUpdatesResponseBody() {
-        }
-        
-        public CheckForUpdatesResponseBody(string CheckForUpdatesResult) {
-            this.CheckForUpdatesResult = CheckForUpdatesResult;
         }
     }
     
