@@ -81,15 +81,21 @@ namespace MetroGraphicsPackage
             get { return searchString; }
             set
             {
+                // The same text again (the search box losing focus to a result) keeps the list,
+                // so the tile being clicked is not replaced.
+                bool changed = value != searchString;
                 searchString = value;
                 OnPropertyChanged("SearchString");
                 if (!string.IsNullOrEmpty(value))
                 {
-                    // A new list each time, so that a view bound to the old one sees the change.
-                    searchResult = groups.SelectMany(group => group.Icons)
-                        .Where(icon => icon.Name != null && icon.Name.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0)
-                        .ToList();
-                    OnPropertyChanged("SearchResult");
+                    if (changed)
+                    {
+                        // A new list each time, so that a view bound to the old one sees the change.
+                        searchResult = groups.SelectMany(group => group.Icons)
+                            .Where(icon => icon.Name != null && icon.Name.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0)
+                            .ToList();
+                        OnPropertyChanged("SearchResult");
+                    }
                     SelectedIndex = 1;
                 }
             }
