@@ -87,15 +87,10 @@ namespace MetroGraphicsPackage
 
         /// <summary>
         /// Appends the icons just added to the project to its file (the caller has found it on
-        /// disk); with rewrite, writes the whole project instead.
+        /// disk).
         /// </summary>
         public void UpdateIconProject(List<Icon> newIcons, bool rewrite)
         {
-            if (rewrite)
-            {
-                Save();
-                return;
-            }
             XDocument document = XDocument.Load(FilePath);
             foreach (Icon icon in newIcons)
                 document.Root.Add(ToElement(icon));
@@ -103,8 +98,8 @@ namespace MetroGraphicsPackage
         }
 
         /// <summary>
-        /// Reads the icons of the file at FilePath into Icons. A character icon rebuilds its path
-        /// from its character and font.
+        /// Reads the icons of the file at FilePath into Icons. A character icon stored without a
+        /// path rebuilds it from its character and font.
         /// </summary>
         public void Load()
         {
@@ -130,7 +125,7 @@ namespace MetroGraphicsPackage
                 if (data != null)
                     icon.Source = new System.Windows.Shapes.Path() { Data = Geometry.Parse(data) };
                 icon.HasCharacterMap = (bool?)element.Attribute("HasCharacterMap") ?? false;
-                if (icon.HasCharacterMap)
+                if (icon.HasCharacterMap && data == null)
                     icon.UpdateCharacterIcon();
                 Icons.Add(icon);
             }
