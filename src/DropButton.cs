@@ -111,8 +111,8 @@ namespace MetroGraphicsPackage
         /// </summary>
         protected override void OnClick()
         {
-            // A plain click opens the same panel without dropped icons; collection keeps its last
-            // value, which was cleared after the previous add.
+            // A plain click opens the same panel without dropped icons: an add empties collection
+            // and a Cancel forgets it.
             TriggerDropProject();
             base.OnClick();
         }
@@ -358,8 +358,8 @@ namespace MetroGraphicsPackage
         }
         private void OnCancelExecuted(Object sender, ExecutedRoutedEventArgs args)
         {
-            // Cancel only closes the panel. The dropped icons stay in collection until the next
-            // drop replaces them.
+            // Cancel closes the panel and forgets the dropped icons.
+            collection = null;
             if (isopen)
             {
                 dropstoryin.Begin();
