@@ -47,17 +47,14 @@ namespace MetroGraphicsPackage
         }
 
         /// <summary>
-        /// A tile keeps a multiple selection on press only in Extended mode, knows whether its icon
-        /// is a character icon, and passes a committed rename (EditName) on to its icon's Name.
+        /// A tile keeps a multiple selection on press only in Extended mode, and passes a committed
+        /// rename (EditName) on to its icon's Name.
         /// </summary>
         protected override void PrepareContainerForItemOverride(DependencyObject element, object item)
         {
             base.PrepareContainerForItemOverride(element, item);
             IconBoxItem container = element as IconBoxItem;
             container.IsExtended = this.SelectionMode == SelectionMode.Extended;
-            Icon icon = item as Icon;
-            if (icon != null)
-                container.HasCharacterMap = icon.HasCharacterMap;
             // A local binding, not a style setter: IconBoxItem sets EditName as a local value,
             // which only goes through to the source when the binding is the local value.
             container.SetBinding(IconBoxItem.EditNameProperty, new Binding("Name") { Mode = BindingMode.TwoWay });
