@@ -90,7 +90,7 @@ namespace MetroGraphicsPackage
                 {
                     if (changed)
                     {
-                        // A new list each time, so that a view bound to the old one sees the change.
+                        // A new list for a new text, so that a view bound to the old one sees the change.
                         searchResult = groups.SelectMany(group => group.Icons)
                             .Where(icon => icon.Name != null && icon.Name.IndexOf(value, StringComparison.OrdinalIgnoreCase) >= 0)
                             .ToList();
