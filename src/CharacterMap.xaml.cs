@@ -34,7 +34,7 @@ namespace MetroGraphicsPackage
                       typeof(FontFamily),
                       typeof(CharacterMap),
                       new UIPropertyMetadata(
-                        new FontFamily("Segoe UI Symbols"),
+                        new FontFamily("Segoe UI Symbol"),
                            new PropertyChangedCallback(OnFontFamilyChanged))
 
                    );
@@ -155,10 +155,10 @@ namespace MetroGraphicsPackage
                     if (characterMap != null)
 
                     {
-                        // One scroll step of 0.1 is one row of 16 characters in Repaint, but this
-                        // divides by 15; for example 300 characters give 300 / 15 = 20, then 20 *
-                        // 0.1 - 0.9 = 1.1.
-                        scroller.Maximum = ((tempdictionary.Keys.Count / 15) * 0.1) - 0.9;
+                        // One scroll step of 0.1 is one row of 16 characters in Repaint, and a page
+                        // shows 7 rows; for example 320 characters give 20 rows, then 20 * 0.1 -
+                        // 0.7 = 1.3, so the last page starts at row 13.
+                        scroller.Maximum = (((tempdictionary.Keys.Count + 15) / 16) * 0.1) - 0.7;
                     }
                    
 
@@ -230,8 +230,8 @@ namespace MetroGraphicsPackage
             {
                 try
                 {
-                    // On the last page the loop stops once the characters run out, and the
-                    // remaining cells keep the text from the previous paint.
+                    // On the last page the cells left once the characters run out are emptied,
+                    // so none keeps the text from the previous paint.
                     if (i < tempdictionary.Keys.Count)
                     {
                         SymbolView view = canvas.Children[item_index] as SymbolView;
@@ -248,7 +248,7 @@ namespace MetroGraphicsPackage
                         i++;
                     }
                     else
-                        break;
+                        (canvas.Children[item_index++] as SymbolView).charcter.Text = string.Empty;
                 }
                 catch (OverflowException e)
                 {
@@ -371,9 +371,9 @@ namespace MetroGraphicsPackage
                 else if (e.Key == Key.Up)
                 {
                     SymbolView view = null;
-                    // This uses > 0 rather than >= 0, so cell 16 scrolls up instead of moving to
-                    // cell 0.
-                    if (currentindex - 16 > 0)
+                    // Moving up from the top row scrolls one row, and the same cell index then
+                    // holds the character that was above.
+                    if (currentindex - 16 >= 0)
                     {
                         view = canvas.Children[currentindex - 16] as SymbolView;
                     }

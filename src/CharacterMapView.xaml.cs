@@ -219,8 +219,8 @@ namespace MetroGraphicsPackage
 
         private void OnDown(object sender, MouseButtonEventArgs e)
         {
-            // A double-click inserts the symbol at charmap.currentindex.
-            if (e.ClickCount == 2)
+            // A double-click inserts the symbol at charmap.currentindex, if one is highlighted.
+            if (e.ClickCount == 2 && charmap.currentindex != -1)
             {
                 string t = ((SymbolView)charmap.canvas.Children[charmap.currentindex]).charcter.Text;
                 InsertText(t);
