@@ -117,8 +117,8 @@ namespace MetroGraphicsPackage
             set
             {
                 source = value;
-                // ClonedPath is created only while it is null. Once a clone exists, a new Source
-                // keeps the old clone's geometry, and only margin, stretch and fill are applied
+                // ClonedPath is created while it is null. Once a clone exists, a new Source
+                // gives it a copy of the new geometry, and margin, stretch and fill are applied
                 // again.
                 RefineClonedPath();
                 OnPropertyChanged("Source");
@@ -262,6 +262,7 @@ namespace MetroGraphicsPackage
                     // "C:\Icons\Star.metrop" gives "Star" in "C:\Icons".
                     iconProject = viewModel.AddSingleIconProject(this, System.IO.Path.GetFileName(dlg.FileName).Replace(".metrop", ""), System.IO.Path.GetDirectoryName(dlg.FileName));
                     iconProject.Save();
+                    IsDirty = false;
                 }
             }
             else
@@ -328,6 +329,8 @@ namespace MetroGraphicsPackage
             // The Source check keeps Clone from dereferencing a missing shape.
             if (ClonedPath == null && Source != null)
                 ClonedPath = Clone();
+            else if (Source != null)
+                ClonedPath.Data = Source.Data.Clone();
             if (ClonedPath != null)
             {
                 ClonedPath.Margin = new Thickness(0);
