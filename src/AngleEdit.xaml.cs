@@ -29,7 +29,7 @@ namespace MetroGraphicsPackage
             if (Mouse.Captured == this)
             {
                 var p = Mouse.GetPosition(this);
-                var c = new Point(ActualHeight / 2, ActualWidth / 2);
+                var c = new Point(ActualWidth / 2, ActualHeight / 2);
                 // Atan only returns -90..90 degrees, so the next step adds 180 when the pointer is
                 // left of the centre; for example, a pointer level with the centre on the left
                 // gives 0, then 180.
@@ -38,7 +38,7 @@ namespace MetroGraphicsPackage
                 if (p.X - c.X < 0)
                     Angle += 180;
                 if (Angle < 0)
-                    Angle += 359;
+                    Angle += 360;
             }
         }
 

@@ -32,7 +32,7 @@ namespace MetroGraphicsPackage
 
         /// <summary>
         /// Syncs the switch with the view model once the DataContext is set. If the DataContext is
-        /// neither IconProject nor Icon, viewModel stays null.
+        /// neither IconProject nor Icon, viewModel stays null and the switch shows Normal.
         /// </summary>
         void CopySettingView_Loaded(object sender, RoutedEventArgs e)
         {
@@ -50,7 +50,7 @@ namespace MetroGraphicsPackage
                     viewModel = ((this.DataContext as Icon)).viewModel;
                 }
 
-                if (viewModel.CopySetting == CopySettings.Office)
+                if (viewModel != null && viewModel.CopySetting == CopySettings.Office)
                 {
                     CopySetting = "Office";
                     // Sets the transform directly rather than running a storyboard, so the switch

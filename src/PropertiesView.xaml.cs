@@ -23,9 +23,12 @@ namespace MetroGraphicsPackage
         internal IconProject project;
         void PropertiesView_DataContextChanged(object sender, System.Windows.DependencyPropertyChangedEventArgs e)
         {
-            // A DataContext that is not an IconSettings leaves the settings field as it was. The
-            // handler is removed before it is added, so binding the same instance again does not
-            // attach it twice.
+            // The handler leaves the settings that were bound before, so only the bound instance
+            // reaches it. A DataContext that is not an IconSettings leaves the settings field as
+            // it was. The handler is removed before it is added, so binding the same instance
+            // again does not attach it twice.
+            if (e.OldValue is IconSettings)
+                ((IconSettings)e.OldValue).PropertyChanged -= settings_PropertyChanged;
             if(this.DataContext is IconSettings)
             { 
                 settings = (IconSettings)this.DataContext;
