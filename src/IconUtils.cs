@@ -77,7 +77,7 @@ namespace MetroGraphicsPackage
         public static void SaveSpriteImage(FrameworkElement control, string filename)
         {
             BitmapEncoder encoder = null;
-            string extension = System.IO.Path.GetExtension(filename);
+            string extension = System.IO.Path.GetExtension(filename).ToLower(CultureInfo.InvariantCulture);
             if (extension == ".png")
             {
                 encoder = new PngBitmapEncoder();
@@ -127,11 +127,13 @@ namespace MetroGraphicsPackage
         {
             RegistryKey Key = Registry.CurrentUser;
             string RegName = @"Software\Microsoft\Windows NT\CurrentVersion\Windows";
-            RegistryKey rk = Key.OpenSubKey(RegName);
-            // Returns an empty string when the value is not set.
-            if (rk.GetValue("MenuDropAlignment") != null)
-                return rk.GetValue("MenuDropAlignment").ToString();
-            return "";
+            using (RegistryKey rk = Key.OpenSubKey(RegName))
+            {
+                // Returns an empty string when the value is not set.
+                if (rk.GetValue("MenuDropAlignment") != null)
+                    return rk.GetValue("MenuDropAlignment").ToString();
+                return "";
+            }
         }
 
         private static BitmapEncoder GetImageFromControl(FrameworkElement controlToConvert, string fileName)
@@ -323,7 +325,7 @@ namespace MetroGraphicsPackage
                 // cleanup after ourselves so we don't leak USER or GDI resources.
                 User32.DeleteObject(hBitmap);
                 User32.ReleaseDC(System.IntPtr.Zero, hdcSrc);
-                User32.ReleaseDC(System.IntPtr.Zero, hdcDest);
+                User32.DeleteDC(hdcDest);
             }
 
             return ret;
@@ -407,6 +409,7 @@ namespace MetroGraphicsPackage
 
                 byte[] bpp = IntToLittle2(Image.GetPixelFormatSize(image.PixelFormat));
                 memoryStream.Write(bpp, 0, 2);
+                image.Dispose();
 
                 // The size of the embedded image is the full PNG length, e.g. 1500 bytes becomes
                 // 0xDC 0x05 0x00 0x00.
