@@ -108,6 +108,7 @@ namespace MetroGraphicsPackage
                 folderpath.CaretIndex = folderpath.Text.Length;
                 folderpath.Focus();
             }
+            dialog.Dispose();
         }
 
 
@@ -140,10 +141,12 @@ namespace MetroGraphicsPackage
 
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
-            // Return closes with DialogResult true but skips the folder update that the Export
+            // Return closes with DialogResult true after the same folder update that the Export
             // button makes.
             if (e.Key == Key.Return)
             {
+                iconProject.viewModel.folderPath = FolderName;
+                iconProject.viewModel.SetFolderPath();
                 DialogResult = true;
                 e.Handled = true;
                 Close();
