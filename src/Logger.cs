@@ -46,6 +46,9 @@ namespace MetroGraphicsPackage
                 writer.Write(text);
                 writer.Close();
                 fs.Close();
+                // Windows can hand a file made again under a deleted file's name its old creation
+                // time, so the new log's age is set to start now.
+                File.SetCreationTime(path, DateTime.Now);
             }
             else
             {
