@@ -113,15 +113,15 @@ namespace MetroGraphicsPackage
 
         void IconProjectDialog_Closing(object sender, System.ComponentModel.CancelEventArgs e)
         {
-            // Escape while editing ends edit mode and cancels this close, but the save prompt
-            // below still runs when the project is dirty.
+            // A close asked for while editing a name ends edit mode and is cancelled; the dialog
+            // stays open as it is, so neither the save prompt nor the clean-up below runs.
             if (IsInEditMode)
             {
                 e.Cancel = true;
                 IsInEditMode = false;
             }
             iconproject = DataContext as IconProject;
-            if (iconproject != null && iconproject.IsDirty)
+            if (!e.Cancel && iconproject != null && iconproject.IsDirty)
             {
                 IconMessage icmsg = new IconMessage()
                 {
@@ -185,11 +185,11 @@ namespace MetroGraphicsPackage
 
             }
             // DataContext and Tag are cleared at ContextIdle, after the close has been processed,
-            // and only when closeDialog allows it.
+            // and only when the close went ahead.
             Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action(() =>
                 {
 
-                    if (closeDialog)
+                    if (closeDialog && !e.Cancel)
                     {
                         this.DataContext = null;
                         this.Tag = null;
