@@ -97,6 +97,8 @@ namespace MetroGraphicsPackage
             {
                 CheckUpdatesOnBottom();                
             });
+            // A background thread does not keep the process alive after the window closes.
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
             // The start count lives in the config file. With no stored count this first start
@@ -474,6 +476,7 @@ namespace MetroGraphicsPackage
                 FileVersionInfo info = FileVersionInfo.GetVersionInfo(assembly.Location);
                 string version = info.ProductVersion;
                 string link = service.CheckForUpdates(version);
+                service.Close();
                 // A null link means no newer version exists, and nothing is shown. Errors are only
                 // logged, so a failed check at startup stays silent.
                 if (link != null)
@@ -536,6 +539,7 @@ namespace MetroGraphicsPackage
                     FileVersionInfo info = FileVersionInfo.GetVersionInfo(assembly.Location);
                     string version = info.ProductVersion;
                     string link = service.CheckForUpdates(version);
+                    service.Close();
                     if (link != null)
                     {
                         this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
@@ -567,6 +571,7 @@ namespace MetroGraphicsPackage
                 }
             }
             );
+            thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
         }
