@@ -141,15 +141,12 @@ namespace MetroGraphicsPackage
 
         protected override void OnPreviewKeyDown(KeyEventArgs e)
         {
-            // Return closes with DialogResult true after the same folder update that the Export
-            // button makes.
+            // Return acts as the Export button: it stores the typed folder and closes with
+            // DialogResult true.
             if (e.Key == Key.Return)
             {
-                iconProject.viewModel.folderPath = FolderName;
-                iconProject.viewModel.SetFolderPath();
-                DialogResult = true;
                 e.Handled = true;
-                Close();
+                Button_Click_1(this, e);
             }
             else if (e.Key == Key.Escape)
             {
