@@ -34,7 +34,7 @@ namespace MetroGraphicsPackage
                 // left of the centre; for example, a pointer level with the centre on the left
                 // gives 0, then 180.
                 var ang = Math.Atan((p.Y - c.Y) / (p.X - c.X));
-                Angle = (int?)Convert.ToInt16((ang * 180) / Math.PI);
+                Angle = Convert.ToInt16((ang * 180) / Math.PI);
                 if (p.X - c.X < 0)
                     Angle += 180;
                 if (Angle < 0)

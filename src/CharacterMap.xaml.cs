@@ -281,7 +281,7 @@ namespace MetroGraphicsPackage
             // ResetOldSymbol can put it back.
             Zindex = Panel.GetZIndex(view);
             Panel.SetZIndex(view, 112);
-            view.BorderBrush = (Brush)Brushes.Red;
+            view.BorderBrush = Brushes.Red;
             previousview = view;
 
         }

@@ -135,7 +135,7 @@ namespace MetroGraphicsPackage
                     projectname = "Untitled";
                 else
                     projectname = "Untitled (" + number.ToString() + ")";
-                IEnumerable<IconProject> iconlist = ViewModel.IconProjects.Cast<IconProject>().Where(project => project.Name == projectname);
+                IEnumerable<IconProject> iconlist = ViewModel.IconProjects.Where(project => project.Name == projectname);
                 if (iconlist.Count() == 0)
                 {
                     return projectname;

@@ -134,7 +134,7 @@ namespace MetroGraphicsPackage
                             }
                             // Matches by name against icons already in the project, including ones
                             // added earlier in this same loop.
-                            var enumerable = project.Icons.Cast<Icon>().Where(__icon => __icon.Name == _icon.Name).Select(__icon => _icon);
+                            var enumerable = project.Icons.Where(__icon => __icon.Name == _icon.Name).Select(__icon => _icon);
                             if (enumerable.Count() == 0)
                             {
                                 project.Icons.Add(icon);
@@ -198,7 +198,7 @@ namespace MetroGraphicsPackage
                         iconname = _iconname;
                     else
                         iconname = _iconname + "(" + number.ToString() + ")";
-                    IEnumerable<Icon> iconlist = iconproject.Icons.Cast<Icon>().Where(icon => icon.Name == iconname);
+                    IEnumerable<Icon> iconlist = iconproject.Icons.Where(icon => icon.Name == iconname);
                     if (iconlist.Count() == 0)
                     {
                         return iconname;

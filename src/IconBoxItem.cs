@@ -146,7 +146,7 @@ namespace MetroGraphicsPackage
         }
 
         public static readonly DependencyProperty IsHighlightedProperty =
-            DependencyProperty.Register("IsHighlighted", typeof(bool), typeof(IconBoxItem), new UIPropertyMetadata((bool)false));
+            DependencyProperty.Register("IsHighlighted", typeof(bool), typeof(IconBoxItem), new UIPropertyMetadata(false));
         #endregion
 
         #region IsExtended Property
@@ -157,7 +157,7 @@ namespace MetroGraphicsPackage
         }
 
         public static readonly DependencyProperty IsExtendedProperty =
-            DependencyProperty.Register("IsExtended", typeof(bool), typeof(IconBoxItem), new UIPropertyMetadata((bool)false));
+            DependencyProperty.Register("IsExtended", typeof(bool), typeof(IconBoxItem), new UIPropertyMetadata(false));
         #endregion
 
         #region IsInEditMode Property

@@ -61,8 +61,7 @@ namespace MetroGraphicsPackage
                 else
                 {
                     encoder.Save(stream);
-                    var obj = stream as object;
-                    DataObject data_object = new DataObject("png", obj);
+                    DataObject data_object = new DataObject("png", stream);
                     // The second argument keeps the data on the clipboard after the application
                     // exits.
                     Clipboard.SetDataObject(data_object, true);
@@ -70,7 +69,7 @@ namespace MetroGraphicsPackage
             }
             if (previousBackground != null)
             {
-                ((Grid)(object)control).Background = previousBackground;
+                ((Grid)control).Background = previousBackground;
             }
         }
 

@@ -194,7 +194,7 @@ namespace MetroGraphicsPackage
         {
 
           // This literal must match TargetNullValue in the XAML exactly, including both spaces.
-          if (size.Value > 6 && sizetxt.Text.ToString() != "---  px" && !isSliderChangedProgrammatically)
+          if (size.Value > 6 && sizetxt.Text != "---  px" && !isSliderChangedProgrammatically)
             {
                 customSize.Visibility = System.Windows.Visibility.Visible;
                 customSize.Focus();
@@ -314,7 +314,7 @@ namespace MetroGraphicsPackage
                         if ((settings.Angle == null) || !isAngleNumber || ((int)settings.Angle != enteredAngle))
                         {
                             int custominput = 0;
-                            bool converter = int.TryParse(customAngle.Text.ToString(), out custominput);
+                            bool converter = int.TryParse(customAngle.Text, out custominput);
                             if (converter)
                             {
                                 // Example: 400 becomes 360. Unparsable text restores
@@ -423,7 +423,7 @@ namespace MetroGraphicsPackage
             if (e.Key == Key.Return)
             {
                   int custominput = 0;
-                  bool converter = int.TryParse(customAngle.Text.ToString(), out custominput);
+                  bool converter = int.TryParse(customAngle.Text, out custominput);
                   if (converter)
                   {
                       if (custominput >360)

@@ -265,7 +265,7 @@ namespace MetroGraphicsPackage
             {
                 facebookPopup.IsOpen = false;
             });
-            (this.facebook as UIElement).TransformToVisual(this).Transform(new Point(0, 0));
+            this.facebook.TransformToVisual(this).Transform(new Point(0, 0));
             // A value of "1" means menus drop to the right. The popup offset is picked to suit
             // each side.
             if (MenuDropAlignment == "1")//right
@@ -521,7 +521,7 @@ namespace MetroGraphicsPackage
             if (WindowState != WindowState.Minimized && this.IsActive)
                 popup.IsOpen = true;
             topview.RunProgress();
-            (this.updates as UIElement).TransformToVisual(this).Transform(new Point(0, 0));
+            this.updates.TransformToVisual(this).Transform(new Point(0, 0));
             popup.PlacementTarget = updates;
             popup.Placement = PlacementMode.Bottom;
             if (MenuDropAlignment == "1")//right

@@ -444,7 +444,7 @@ namespace MetroGraphicsPackage
                             {
                                 // The properties view edits a clone, so edits reach the icon only
                                 // through OnPropertyChanged and not by shared reference.
-                                IconSettings _clone = iconproject.Clone(((Icon)ProjectListBox.SelectedItem).Settings as IconSettings) as IconSettings;
+                                IconSettings _clone = iconproject.Clone(((Icon)ProjectListBox.SelectedItem).Settings) as IconSettings;
                                 _clone.Padding = ((Icon)ProjectListBox.SelectedItem).Settings.Padding;
                                 properties.DataContext = _clone;
                                 properties.size.Background = Brushes.Red;
@@ -481,7 +481,7 @@ namespace MetroGraphicsPackage
                                 // put them back.
                                 if (item.cache == null)
                                 {
-                                    item.cache = iconproject.Clone(item.Settings as IconSettings) as IconSettings;
+                                    item.cache = iconproject.Clone(item.Settings) as IconSettings;
                                     item.cache.name = item.Name;
                                 }
                                 if (_settings == null)
@@ -593,7 +593,7 @@ namespace MetroGraphicsPackage
             {
                 IconSettings _settings = properties.DataContext as IconSettings;
                 PropertyInfo property = _settings.GetType().GetProperty(e.PropertyName);
-                property.SetValue(item.Settings as IconSettings, property.GetValue(_settings, null), null);
+                property.SetValue(item.Settings, property.GetValue(_settings, null), null);
                 if (e.PropertyName == "IconBrush")
                     item.ClonedPath.Fill = _settings.IconBrush;
                 else if (e.PropertyName == "SizeIndex")
