@@ -196,9 +196,7 @@ namespace MetroGraphicsPackage
                     SymbolView view = canvas.Children[item_index] as SymbolView;
                     if (i < characterMap.Keys.Count)
                     {
-                        int no = characterMap.Keys.ElementAt(i);
-                        var c = Convert.ToChar(no);
-                        view.charcter.Text = c.ToString();
+                        view.charcter.Text = Convert.ToChar(characterMap.Keys.ElementAt(i)).ToString();
                         item_index++;
                         i++;
                     }
@@ -236,9 +234,7 @@ namespace MetroGraphicsPackage
                     {
                         SymbolView view = canvas.Children[item_index] as SymbolView;
 
-                        var no = tempdictionary.Keys.ElementAt(i);
-                        var c = Convert.ToChar(no);
-                        view.charcter.Text = c.ToString();
+                        view.charcter.Text = Convert.ToChar(tempdictionary.Keys.ElementAt(i)).ToString();
                         view.charcter.UpdateLayout();
                         // A character that measures zero wide is written into the cell and then
                         // overwritten by the next one, so only characters that draw something fill

@@ -95,8 +95,6 @@ namespace MetroGraphicsPackage
                 // SortFontsList replaces the fonts ItemsSource with a sorted copy and selects
                 // Webdings, so the ">" placeholder is drawn in that font.
                 SortFontsList();
-                var run = new Run(">");
-                run.FontFamily = fonts.SelectedItem as FontFamily;
                 text.Text = ">";                
                 text.EndChange();
                 // Removing the handler before adding it keeps it attached once, even if Loaded
@@ -117,8 +115,7 @@ namespace MetroGraphicsPackage
             var collections = from f in fontslist
                               orderby f.Source ascending
                               select f;
-            var iflist = collections.ToList();
-            fonts.ItemsSource = iflist;
+            fonts.ItemsSource = collections.ToList();
             var font = (from FontFamily _font in fonts.Items
                         where _font.Source == "Webdings"
                         select _font).FirstOrDefault();
@@ -174,8 +171,7 @@ namespace MetroGraphicsPackage
                 var formatted = new FormattedText(text.Text, cul, FlowDirection.LeftToRight, typeface, icon.Settings.CustomSize.Value * 2, Brushes.Black);
                 var geo = formatted.BuildGeometry(new Point(0, 0));
                 PathGeometry path = geo.GetFlattenedPathGeometry();
-                var p = new System.Windows.Shapes.Path() { Stretch = Stretch.Fill, Data = path };
-                icon.Source = p;
+                icon.Source = new System.Windows.Shapes.Path() { Stretch = Stretch.Fill, Data = path };
                 icon.RefineClonedPath();
             }
         }
@@ -191,8 +187,7 @@ namespace MetroGraphicsPackage
             var formatted = new FormattedText(_text, cul, FlowDirection.LeftToRight, typeface, icon.Settings.CustomSize.Value * 2, Brushes.Black);
             var geo = formatted.BuildGeometry(new Point(0, 0));
             PathGeometry path = geo.GetFlattenedPathGeometry();
-            var p = new System.Windows.Shapes.Path() { Stretch = Stretch.Fill, Data = path };
-            return p;
+            return new System.Windows.Shapes.Path() { Stretch = Stretch.Fill, Data = path };
         }
         private void UpdateIcon(object sender, TextChangedEventArgs e)
         {
@@ -222,8 +217,7 @@ namespace MetroGraphicsPackage
             // A double-click inserts the symbol at charmap.currentindex, if one is highlighted.
             if (e.ClickCount == 2 && charmap.currentindex != -1)
             {
-                string t = ((SymbolView)charmap.canvas.Children[charmap.currentindex]).charcter.Text;
-                InsertText(t);
+                InsertText(((SymbolView)charmap.canvas.Children[charmap.currentindex]).charcter.Text);
             }
         }
 

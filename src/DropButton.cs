@@ -72,11 +72,9 @@ namespace MetroGraphicsPackage
                 // until addproject_Completed hands them to AddProject.
                 TriggerDropProject();
                
-                object payload = DragAdornerHelper.PayLoad;
                 // The payload must be an IList of Icon. Cast is lazy, so collection stays a view
                 // over this same list, and a wrong element type only fails when it is enumerated.
-                System.Collections.IList newlist = (System.Collections.IList)payload;
-                collection = newlist.Cast<Icon>();
+                collection = ((System.Collections.IList)DragAdornerHelper.PayLoad).Cast<Icon>();
                 DragAdornerHelper.DragStarted = false;
             }
         }

@@ -95,9 +95,7 @@ namespace MetroGraphicsPackage
                     // asked whether to remove the entry.
                     if (File.Exists(project.FilePath))
                     {
-                        object payload = DragAdornerHelper.PayLoad;
-                        System.Collections.IList newlist = (System.Collections.IList)payload;
-                        IEnumerable<Icon> collection = newlist.Cast<Icon>();
+                        IEnumerable<Icon> collection = ((System.Collections.IList)DragAdornerHelper.PayLoad).Cast<Icon>();
                         List<Icon> list = new List<Icon>();
                         bool boolsettings=false;
                         IconSettings settings=null;
@@ -117,10 +115,8 @@ namespace MetroGraphicsPackage
                             icon.Name = _icon.Name;
                             icon.Settings.Character = _icon.Settings.Character;
                             icon.Settings.FontFamily = _icon.Settings.FontFamily;
-                            IconProject iconProject = this.DataContext as IconProject;
-                            icon.iconProject = iconProject;
-                            if (iconProject != null)
-                                icon.viewModel = iconProject.viewModel;
+                            icon.iconProject = project;
+                            icon.viewModel = project.viewModel;
                             icon.Source = _icon.Source;
                             icon.GroupName = _icon.GroupName;
                             if (project.Icons == null)
@@ -129,7 +125,7 @@ namespace MetroGraphicsPackage
                             {
                                 // Settings are cloned per icon, so changing one icon does not
                                 // change the others.
-                                icon.Settings =iconProject.Clone(settings) as IconSettings;
+                                icon.Settings =project.Clone(settings) as IconSettings;
                                 icon.ClonedPath.Fill = settings.IconBrush;
                             }
                             // Matches by name against icons already in the project, including ones
@@ -150,12 +146,8 @@ namespace MetroGraphicsPackage
                                 list.Add(icon);
                             }
                         }
-                        IconProject mainproject = this.DataContext as IconProject;
-                        if (mainproject != null)
-                        {
-                            // Only the newly added icons are passed on for saving.
-                            mainproject.UpdateIconProject(list, false);
-                        }
+                        // Only the newly added icons are passed on for saving.
+                        project.UpdateIconProject(list, false);
                         dropped.Begin();
                     }
                     else

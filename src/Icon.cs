@@ -296,8 +296,7 @@ namespace MetroGraphicsPackage
                          // from the rendered grid.
                          if (extension == ".xaml")
                          {
-                             Viewbox box  = (element as IconProjectView).GetXAML();
-                             IconUtils.Save(box, dlg.FileName);
+                             IconUtils.Save((element as IconProjectView).GetXAML(), dlg.FileName);
                          }
                          else
                              IconUtils.Save((element as IconProjectView).MainGrid, dlg.FileName);

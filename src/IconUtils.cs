@@ -26,7 +26,6 @@ namespace MetroGraphicsPackage
             // transparency is kept; with a white background a plain bitmap is enough.
             BitmapEncoder encoder = new PngBitmapEncoder();
             Brush previousBackground = null;
-            Transform previouTransform = control.LayoutTransform;
             Size controlSize = new Size(control.ActualWidth, control.ActualHeight);
             // The bitmap size comes from the current layout, so the control must already have been
             // laid out. A fractional size is truncated, and a zero size makes the constructor
@@ -137,10 +136,9 @@ namespace MetroGraphicsPackage
 
         private static BitmapEncoder GetImageFromControl(FrameworkElement controlToConvert, string fileName)
         {
-            string extension = null;
             // The extension check ignores case and any unknown extension falls back to PNG, so the
             // encoder always has a supported type.
-            extension = new FileInfo(fileName).Extension.ToLower(CultureInfo.InvariantCulture);
+            string extension = new FileInfo(fileName).Extension.ToLower(CultureInfo.InvariantCulture);
             BitmapEncoder encoder = null;
             switch (extension)
             {
@@ -170,7 +168,6 @@ namespace MetroGraphicsPackage
             }
             if (controlToConvert != null)
             {
-                Transform temp = controlToConvert.LayoutTransform;
                 Size controlSize = new Size(controlToConvert.ActualWidth, controlToConvert.ActualHeight);
                 RenderTargetBitmap bitmap = new RenderTargetBitmap((int)controlSize.Width, (int)controlSize.Height, 96d, 96d, PixelFormats.Pbgra32);
                 // PNG keeps transparency; other formats get a temporary white background, but only

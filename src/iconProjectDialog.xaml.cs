@@ -245,8 +245,7 @@ namespace MetroGraphicsPackage
 
                     if (this.ProjectListBox.ItemContainerGenerator.ContainerFromIndex(i) == null)
                     {
-                        Size s = new Size(550, Math.Ceiling(i / 5.0) * (123 + 8.96));
-                        this.ProjectListBox.Measure(new Size(this.ProjectListBox.ActualWidth, s.Height + 20));
+                        this.ProjectListBox.Measure(new Size(this.ProjectListBox.ActualWidth, Math.Ceiling(i / 5.0) * (123 + 8.96) + 20));
                         this.ProjectListBox.UpdateLayout();
                     }
 
