@@ -27,14 +27,14 @@ namespace MetroGraphicsPackage
             // Each tip is a single shared Popup in the control's resources, keyed by name. If the
             // key is renamed in the XAML, the lookup returns null and the tip silently never
             // shows.
-            Popup obj = this.Resources["directtrac"] as Popup;
-            if (obj != null && !obj.IsOpen)
+            Popup tip = this.Resources["directtrac"] as Popup;
+            if (tip != null && !tip.IsOpen)
             {
                 // The Popup is not in the visual tree, so it needs the hovered button as its
                 // anchor to appear beside it.
-                obj.PlacementTarget = button;
-                obj.Placement = PlacementMode.Right;
-                obj.IsOpen = true;
+                tip.PlacementTarget = button;
+                tip.Placement = PlacementMode.Right;
+                tip.IsOpen = true;
             }
         }
 
@@ -44,31 +44,31 @@ namespace MetroGraphicsPackage
         /// </summary>
         private void Button_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
         {
-            Popup obj = this.Resources["directtrac"] as Popup;
-            if (obj != null && obj.IsOpen)
+            Popup tip = this.Resources["directtrac"] as Popup;
+            if (tip != null && tip.IsOpen)
             {
-                obj.IsOpen = false;
+                tip.IsOpen = false;
             }
         }
 
         private void Button_MouseEnter_1(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
-            Popup obj = this.Resources["feedbackpop"] as Popup;
-            if (obj != null && !obj.IsOpen)
+            Popup tip = this.Resources["feedbackpop"] as Popup;
+            if (tip != null && !tip.IsOpen)
             {
-                obj.PlacementTarget = button;
-                obj.Placement = PlacementMode.Right;
-                obj.IsOpen = true;
+                tip.PlacementTarget = button;
+                tip.Placement = PlacementMode.Right;
+                tip.IsOpen = true;
             }
         }
 
         private void Button_MouseLeave_1(object sender, MouseEventArgs e)
         {
-            Popup obj = this.Resources["feedbackpop"] as Popup;
-            if (obj != null && obj.IsOpen)
+            Popup tip = this.Resources["feedbackpop"] as Popup;
+            if (tip != null && tip.IsOpen)
             {
-                obj.IsOpen = false;
+                tip.IsOpen = false;
             }
         }
         /// <summary>
@@ -77,20 +77,20 @@ namespace MetroGraphicsPackage
         private void Button_MouseEnter_2(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
-            Popup obj = this.Resources["twitter"] as Popup;
-            if (obj != null && !obj.IsOpen)
+            Popup tip = this.Resources["twitter"] as Popup;
+            if (tip != null && !tip.IsOpen)
             {
-                obj.PlacementTarget = button;
-                obj.Placement = PlacementMode.Right;
-                obj.IsOpen = true;
+                tip.PlacementTarget = button;
+                tip.Placement = PlacementMode.Right;
+                tip.IsOpen = true;
             }
         }
         private void Button_MouseLeave_2(object sender, MouseEventArgs e)
         {
-            Popup obj = this.Resources["twitter"] as Popup;
-            if (obj != null && obj.IsOpen)
+            Popup tip = this.Resources["twitter"] as Popup;
+            if (tip != null && tip.IsOpen)
             {
-                obj.IsOpen = false;
+                tip.IsOpen = false;
             }
         }
         /// <summary>
@@ -99,21 +99,21 @@ namespace MetroGraphicsPackage
         private void Button_MouseEnter_3(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
-            Popup obj = this.Resources["facebookpop"] as Popup;
-            if (obj != null && !obj.IsOpen)
+            Popup tip = this.Resources["facebookpop"] as Popup;
+            if (tip != null && !tip.IsOpen)
             {
-                obj.PlacementTarget = button;
-                obj.Placement = PlacementMode.Right;
-                obj.IsOpen = true;
+                tip.PlacementTarget = button;
+                tip.Placement = PlacementMode.Right;
+                tip.IsOpen = true;
             }
         }
 
         private void Button_MouseLeave_3(object sender, MouseEventArgs e)
         {
-            Popup obj = this.Resources["facebookpop"] as Popup;
-            if (obj != null && obj.IsOpen)
+            Popup tip = this.Resources["facebookpop"] as Popup;
+            if (tip != null && tip.IsOpen)
             {
-                obj.IsOpen = false;
+                tip.IsOpen = false;
             }
         }
 
@@ -155,21 +155,21 @@ namespace MetroGraphicsPackage
         private void Button_MouseEnter_4(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
-            Popup obj = this.Resources["youtube"] as Popup;
-            if (obj != null)
+            Popup tip = this.Resources["youtube"] as Popup;
+            if (tip != null)
             {
-                obj.PlacementTarget = button;
-                obj.Placement = PlacementMode.Right;
-                obj.IsOpen = true;
+                tip.PlacementTarget = button;
+                tip.Placement = PlacementMode.Right;
+                tip.IsOpen = true;
             }
         }
 
         private void Button_MouseLeave_4(object sender, MouseEventArgs e)
         {
-            Popup obj = this.Resources["youtube"] as Popup;
-            if (obj != null && obj.IsOpen)
+            Popup tip = this.Resources["youtube"] as Popup;
+            if (tip != null && tip.IsOpen)
             {
-                obj.IsOpen = false;
+                tip.IsOpen = false;
             }
         }
     }

@@ -55,8 +55,8 @@ namespace MetroGraphicsPackage
         #region OnFontFamilyChanged to update the loaded font
         GlyphTypeface glyph;
         IDictionary<int, ushort> characterMap;
-        int i = 0;
-        int item_index = 0;
+        int characterIndex = 0;
+        int cellIndex = 0;
 
         public CharacterMap()
         {
@@ -105,7 +105,7 @@ namespace MetroGraphicsPackage
             DesignerProperties.GetIsInDesignMode(new DependencyObject());
         }
 
-        IDictionary<int, ushort> tempdictionary;
+        IDictionary<int, ushort> printableCharacters;
 
 
         internal void ExtractSymbols()
@@ -114,7 +114,7 @@ namespace MetroGraphicsPackage
             {
                
                     scroller.Value = 0;
-                    i = 0;
+                    characterIndex = 0;
                     // The highlight is cleared and currentindex reset because the same cell
                     // objects will hold characters from the new font.
                     if (previousview != null)
@@ -142,11 +142,11 @@ namespace MetroGraphicsPackage
                         {
                             characterMap = glyph.CharacterToGlyphMap;
 
-                            tempdictionary =
+                            printableCharacters =
                                 (from kv in characterMap
-                                 select kv).Where(kv => Check(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
+                                 select kv).Where(kv => IsPrintable(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
 
-                            i = 0;
+                            characterIndex = 0;
                             Repaint(0);
                             break;
                         }
@@ -158,7 +158,7 @@ namespace MetroGraphicsPackage
                         // One scroll step of 0.1 is one row of 16 characters in Repaint, and a page
                         // shows 7 rows; for example 320 characters give 20 rows, then 20 * 0.1 -
                         // 0.7 = 1.3, so the last page starts at row 13.
-                        scroller.Maximum = (((tempdictionary.Keys.Count + 15) / 16) * 0.1) - 0.7;
+                        scroller.Maximum = (((printableCharacters.Keys.Count + 15) / 16) * 0.1) - 0.7;
                     }
                    
 
@@ -166,7 +166,7 @@ namespace MetroGraphicsPackage
             }
         }
 
-        private bool Check(Int32 index)
+        private bool IsPrintable(Int32 index)
         {
             // Convert.ToChar throws above 65535, so code points outside that range are filtered
             // out here.
@@ -184,21 +184,21 @@ namespace MetroGraphicsPackage
         }
         void timer_Tick(object sender, EventArgs e)
         {
-            if (item_index >= 112)
+            if (cellIndex >= 112)
             {
                 timer.Stop();
-                item_index = 0;
+                cellIndex = 0;
             }
             try
             {
                 if (canvas.Children.Count > 0)
                 {
-                    SymbolView view = canvas.Children[item_index] as SymbolView;
-                    if (i < characterMap.Keys.Count)
+                    SymbolView view = canvas.Children[cellIndex] as SymbolView;
+                    if (characterIndex < characterMap.Keys.Count)
                     {
-                        view.charcter.Text = Convert.ToChar(characterMap.Keys.ElementAt(i)).ToString();
-                        item_index++;
-                        i++;
+                        view.charcter.Text = Convert.ToChar(characterMap.Keys.ElementAt(characterIndex)).ToString();
+                        cellIndex++;
+                        characterIndex++;
                     }
 
                 }
@@ -219,8 +219,8 @@ namespace MetroGraphicsPackage
         {
             //By the ScrollValue ,start from the character to display
 
-            i = Convert.ToInt32(value / 0.1 * 16);
-            item_index = 0;
+            characterIndex = Convert.ToInt32(value / 0.1 * 16);
+            cellIndex = 0;
 
             ResetOldSymbol();
 
@@ -230,28 +230,28 @@ namespace MetroGraphicsPackage
                 {
                     // On the last page the cells left once the characters run out are emptied,
                     // so none keeps the text from the previous paint.
-                    if (i < tempdictionary.Keys.Count)
+                    if (characterIndex < printableCharacters.Keys.Count)
                     {
-                        SymbolView view = canvas.Children[item_index] as SymbolView;
+                        SymbolView view = canvas.Children[cellIndex] as SymbolView;
 
-                        view.charcter.Text = Convert.ToChar(tempdictionary.Keys.ElementAt(i)).ToString();
+                        view.charcter.Text = Convert.ToChar(printableCharacters.Keys.ElementAt(characterIndex)).ToString();
                         view.charcter.UpdateLayout();
                         // A character that measures zero wide is written into the cell and then
                         // overwritten by the next one, so only characters that draw something fill
                         // a cell; this is why a page can use up more than 112 characters.
                         if (view.charcter.DesiredSize.Width != 0)
-                            item_index++;
-                        i++;
+                            cellIndex++;
+                        characterIndex++;
                     }
                     else
-                        (canvas.Children[item_index++] as SymbolView).charcter.Text = string.Empty;
+                        (canvas.Children[cellIndex++] as SymbolView).charcter.Text = string.Empty;
                 }
                 catch (OverflowException e)
                 {
                     Logger.Log(e);
                     break;
                 }
-            } while (item_index < 112);
+            } while (cellIndex < 112);
         }
 
         private void ResetOldSymbol()

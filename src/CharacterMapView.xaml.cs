@@ -27,7 +27,7 @@ namespace MetroGraphicsPackage
         /// While true, text_SelectionChanged leaves caretindex alone, so InsertText can change Text
         /// and move caretindex itself.
         /// </summary>
-        private bool flag = false;
+        private bool inserting = false;
         /// <summary>
         /// Keeps track of the caret position.
         /// </summary>
@@ -43,9 +43,9 @@ namespace MetroGraphicsPackage
         /// <param name="e"></param>
         private void text_SelectionChanged(object sender, RoutedEventArgs e)
         {
-            // The caret is tracked only while flag is false; InsertText sets flag around its own
-            // Text change.
-            if (!flag)
+            // The caret is tracked only while inserting is false; InsertText sets inserting around
+            // its own Text change.
+            if (!inserting)
                 caretindex = text.CaretIndex;
         }
         /// <summary>
@@ -236,13 +236,13 @@ namespace MetroGraphicsPackage
                 }
                 else
                 {
-                    // The text is appended at the end. Because flag is set, the selection change
+                    // The text is appended at the end. Because inserting is set, the selection change
                     // from replacing Text does not overwrite caretindex, which instead advances by
                     // one.
-                    flag = true;
+                    inserting = true;
                     text.Text = text.Text.Insert(text.Text.Length, _text);
                     caretindex++;
-                    flag = false;
+                    inserting = false;
                 }
             }
         }

@@ -97,31 +97,31 @@ namespace MetroGraphicsPackage
                     {
                         IEnumerable<Icon> collection = ((System.Collections.IList)DragAdornerHelper.PayLoad).Cast<Icon>();
                         List<Icon> list = new List<Icon>();
-                        bool boolsettings=false;
+                        bool shareSettings=false;
                         IconSettings settings=null;
                         // New icons take the settings of the project's first icon, so a project's
                         // look stays the same after adding icons.
                         if(project.ValidateProperties() && project.Icons.Count>0)
                         {
-                            boolsettings=true;
+                            shareSettings=true;
                             settings=project.Icons[0].Settings;
                         }
-                        foreach (Icon _icon in collection)
+                        foreach (Icon dropped in collection)
                         {
                             // Each dropped icon is copied, so the source icons are never attached
                             // to this project.
                             Icon icon = new Icon();
-                            icon.HasCharacterMap = _icon.HasCharacterMap;
-                            icon.Name = _icon.Name;
-                            icon.Settings.Character = _icon.Settings.Character;
-                            icon.Settings.FontFamily = _icon.Settings.FontFamily;
+                            icon.HasCharacterMap = dropped.HasCharacterMap;
+                            icon.Name = dropped.Name;
+                            icon.Settings.Character = dropped.Settings.Character;
+                            icon.Settings.FontFamily = dropped.Settings.FontFamily;
                             icon.iconProject = project;
                             icon.viewModel = project.viewModel;
-                            icon.Source = _icon.Source;
-                            icon.GroupName = _icon.GroupName;
+                            icon.Source = dropped.Source;
+                            icon.GroupName = dropped.GroupName;
                             if (project.Icons == null)
                                 project.Icons = new ObservableCollection<Icon>();
-                            if (boolsettings && settings!=null)
+                            if (shareSettings && settings!=null)
                             {
                                 // Settings are cloned per icon, so changing one icon does not
                                 // change the others.
@@ -130,8 +130,8 @@ namespace MetroGraphicsPackage
                             }
                             // Matches by name against icons already in the project, including ones
                             // added earlier in this same loop.
-                            var enumerable = project.Icons.Where(__icon => __icon.Name == _icon.Name).Select(__icon => _icon);
-                            if (enumerable.Count() == 0)
+                            var sameName = project.Icons.Where(existing => existing.Name == dropped.Name);
+                            if (sameName.Count() == 0)
                             {
                                 project.Icons.Add(icon);
                                 list.Add(icon);

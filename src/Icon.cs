@@ -28,7 +28,7 @@ namespace MetroGraphicsPackage
         private IconCommand saveCommand, export;
         private System.Windows.Shapes.Path clonedPath;
         private bool isSelected;
-        private string _source;
+        private string pathSource;
         internal IconProject iconProject;
         internal bool isproject;
         internal IconSettings cache;
@@ -97,11 +97,11 @@ namespace MetroGraphicsPackage
         {
             get
             {
-                return _source;
+                return pathSource;
             }
             set
             {
-                _source = value;
+                pathSource = value;
                 OnPropertyChanged("PathSource");
             }
         }

@@ -67,7 +67,7 @@ namespace MetroGraphicsPackage
         void viewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             // On a category change the selection is cleared, any fill in progress is stopped, and
-            // i is reset so the new fill starts at index 0. Categories with a character map get no
+            // index is reset so the new fill starts at 0. Categories with a character map get no
             // fill.
             if (e.PropertyName == "SelectedItem")
             {
@@ -76,7 +76,7 @@ namespace MetroGraphicsPackage
                 {
                     timer.Stop();
                     timer = null;
-                    i = 0;
+                    index = 0;
                 }
                 if (viewModel.SelectedItem.HasCharacterMap == false)
                 {
@@ -121,47 +121,47 @@ namespace MetroGraphicsPackage
         /// <summary>
         /// To Hold the Current index of the itemsource to added into the listbox.
         /// </summary>
-        int i;
+        int index;
 
         /// <summary>
-        /// Each tick places item i of the sorted view, reusing an existing container when there is
-        /// one or inserting otherwise. Once every item is placed, leftovers from the previous
+        /// Each tick places the item at index in the sorted view, reusing an existing container when
+        /// there is one or inserting otherwise. Once every item is placed, leftovers from the previous
         /// category are removed one per tick from the end, and then the timer stops. Example: 10
         /// old items and 6 new ones take 6 filling ticks, then 4 ticks that remove indices 9 to 6,
         /// then one tick that stops.
         /// </summary>
         void timer_Tick(object sender, EventArgs e)
         {
-            if (i < viewModel.SelectedItem.Icons.Count)
+            if (index < viewModel.SelectedItem.Icons.Count)
             {
-                IconBoxItem item = Ico.ItemContainerGenerator.ContainerFromIndex(i) as IconBoxItem;
+                IconBoxItem item = Ico.ItemContainerGenerator.ContainerFromIndex(index) as IconBoxItem;
                 if (item != null)
                 {
-                    item.Content = ((ListCollectionView)source.View).GetItemAt(i);
-                    item.DataContext = ((ListCollectionView)source.View).GetItemAt(i);
+                    item.Content = ((ListCollectionView)source.View).GetItemAt(index);
+                    item.DataContext = ((ListCollectionView)source.View).GetItemAt(index);
                 }
                 else
                 {
-                    Ico.Items.Insert(i, ((ListCollectionView)source.View).GetItemAt(i));
+                    Ico.Items.Insert(index, ((ListCollectionView)source.View).GetItemAt(index));
                 }
-                i++;
+                index++;
                 // After the first item is placed, the list scrolls to its start.
-                if (i == 1)
+                if (index == 1)
                 {
                     Ico.ScrollIntoView(Ico.Items[0]);
                 }
             }
             else
             {
-                i = Ico.Items.Count-1;
-                if (i > viewModel.SelectedItem.Icons.Count - 1)
+                index = Ico.Items.Count-1;
+                if (index > viewModel.SelectedItem.Icons.Count - 1)
                 {
-                    Ico.Items.RemoveAt(i);
+                    Ico.Items.RemoveAt(index);
                     return;
                 }
                 timer.Stop();
                 timer = null;
-                i = 0;
+                index = 0;
             }
         }
 

@@ -163,8 +163,8 @@ namespace MetroGraphicsPackage
         private void ExitEditMode(object sender, System.Windows.RoutedEventArgs e)
         {
             long custominput = 0;
-            bool converter = long.TryParse(customSize.Text, out custominput);
-            if(converter)
+            bool isNumber = long.TryParse(customSize.Text, out custominput);
+            if(isNumber)
             {
                 if((settings.CustomSize == null) || ((double)settings.CustomSize != Convert.ToDouble(custominput)))
                 {
@@ -283,8 +283,8 @@ namespace MetroGraphicsPackage
                         if ((settings.CustomSize == null) || !isSizeNumber || ((double)settings.CustomSize != enteredSize))
                         {
                             long custominput = 0;
-                            bool converter = long.TryParse(customSize.Text, out custominput);
-                            if (converter)
+                            bool isNumber = long.TryParse(customSize.Text, out custominput);
+                            if (isNumber)
                             {
                                 // Examples: 2000 becomes 1024, 0 becomes 16, "abc" restores
                                 // previousvalue.
@@ -314,8 +314,8 @@ namespace MetroGraphicsPackage
                         if ((settings.Angle == null) || !isAngleNumber || ((int)settings.Angle != enteredAngle))
                         {
                             int custominput = 0;
-                            bool converter = int.TryParse(customAngle.Text, out custominput);
-                            if (converter)
+                            bool isNumber = int.TryParse(customAngle.Text, out custominput);
+                            if (isNumber)
                             {
                                 // Example: 400 becomes 360. Unparsable text restores
                                 // previousangle.
@@ -367,8 +367,8 @@ namespace MetroGraphicsPackage
             if (e.Key == Key.Return)
             {
                 long custominput = 0;
-                bool converter = long.TryParse(customSize.Text, out custominput);
-                if (converter)
+                bool isNumber = long.TryParse(customSize.Text, out custominput);
+                if (isNumber)
                 {
                   
                     if (custominput > 1024)
@@ -423,8 +423,8 @@ namespace MetroGraphicsPackage
             if (e.Key == Key.Return)
             {
                   int custominput = 0;
-                  bool converter = int.TryParse(customAngle.Text, out custominput);
-                  if (converter)
+                  bool isNumber = int.TryParse(customAngle.Text, out custominput);
+                  if (isNumber)
                   {
                       if (custominput >360)
                         settings.Angle = 360;

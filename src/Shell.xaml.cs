@@ -171,28 +171,28 @@ namespace MetroGraphicsPackage
                 // Only the first DefaultSettings element is read; the method returns after it.
                 foreach (XElement El in document.Descendants("IconProjects"))
                 {
-                    foreach (XElement sitting in El.Descendants("DefaultSettings"))
+                    foreach (XElement defaults in El.Descendants("DefaultSettings"))
                     {
                         IconSettings settings = new IconSettings();
-                        foreach (var ar in sitting.Attributes())
+                        foreach (var attribute in defaults.Attributes())
                         {
                             // Attributes are read in file order and stop at CopySetting, so any
                             // attribute written after it is never loaded.
-                            if (ar.Name.ToString() == "CopySetting")
+                            if (attribute.Name.ToString() == "CopySetting")
                                 break;
-                            if (ar.Name.ToString() == "Padding")
+                            if (attribute.Name.ToString() == "Padding")
                             {
                                 // Padding is converted to double here rather than through the
                                 // property lookup below.
-                                settings.Padding = (double)viewmodel.Cast(sitting.Attribute("Padding").Value, typeof(double));
+                                settings.Padding = (double)viewmodel.Cast(defaults.Attribute("Padding").Value, typeof(double));
                                 continue;
                             }
                             // Every other attribute name must match a public IconSettings
                             // property. Properties of type IconCommand are skipped because they
                             // cannot be rebuilt from text.
-                            PropertyInfo pro = typeof(IconSettings).GetProperty(ar.Name.ToString());
-                            if (pro.PropertyType != typeof(IconCommand))
-                                pro.SetValue(settings, viewmodel.Cast(sitting.Attribute(pro.Name).Value, pro.PropertyType), null);
+                            PropertyInfo property = typeof(IconSettings).GetProperty(attribute.Name.ToString());
+                            if (property.PropertyType != typeof(IconCommand))
+                                property.SetValue(settings, viewmodel.Cast(defaults.Attribute(property.Name).Value, property.PropertyType), null);
                         }
                         return settings;
                     }
