@@ -17,11 +17,10 @@ namespace MetroGraphicsPackage
         }
 
         /// <summary>
-        /// The XAML wires this to MouseMove, not MouseEnter, so it fires again on every move over
-        /// the button. The !IsOpen guard keeps an open tip from being placed and opened again each
-        /// time.
+        /// Runs on every move over the button. The !IsOpen guard keeps an open tip from being placed
+        /// and opened again each time.
         /// </summary>
-        private void Button_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
+        private void Button_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
             // Each tip is a single shared Popup in the control's resources, keyed by name. If the
@@ -51,7 +50,7 @@ namespace MetroGraphicsPackage
             }
         }
 
-        private void Button_MouseEnter_1(object sender, MouseEventArgs e)
+        private void Button_MouseMove_1(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
             Popup tip = this.Resources["feedbackpop"] as Popup;
@@ -74,7 +73,7 @@ namespace MetroGraphicsPackage
         /// <summary>
         /// Same pattern as the Support button, using the "twitter" tip.
         /// </summary>
-        private void Button_MouseEnter_2(object sender, MouseEventArgs e)
+        private void Button_MouseMove_2(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
             Popup tip = this.Resources["twitter"] as Popup;
@@ -96,7 +95,7 @@ namespace MetroGraphicsPackage
         /// <summary>
         /// Same pattern as the Support button, using the "facebookpop" tip.
         /// </summary>
-        private void Button_MouseEnter_3(object sender, MouseEventArgs e)
+        private void Button_MouseMove_3(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
             Popup tip = this.Resources["facebookpop"] as Popup;
@@ -149,10 +148,10 @@ namespace MetroGraphicsPackage
         }
 
         /// <summary>
-        /// This is wired to MouseMove like the others, but it has no IsOpen check. It reassigns the
-        /// target and reopens the tip on every move.
+        /// Unlike the others, this has no IsOpen check. It reassigns the target and reopens the tip
+        /// on every move.
         /// </summary>
-        private void Button_MouseEnter_4(object sender, MouseEventArgs e)
+        private void Button_MouseMove_4(object sender, MouseEventArgs e)
         {
             FrameworkElement button = sender as FrameworkElement;
             Popup tip = this.Resources["youtube"] as Popup;

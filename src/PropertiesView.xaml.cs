@@ -106,7 +106,7 @@ namespace MetroGraphicsPackage
             }
         }
 
-        private void backgroundGroup_MouseLeftButtonDown(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        private void backgroundGroup_MouseLeftButtonUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             backgroundPopup.IsOpen = backgroundPopup.IsOpen ? false : true; 
         }
@@ -446,7 +446,7 @@ namespace MetroGraphicsPackage
         /// <summary>
         /// Shared by the size and angle boxes, and checked per composition.
         /// </summary>
-        private void PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
+        private void TextBox_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)
         {
             e.Handled = !IsTextAllowed(e.Text);
         }

@@ -445,7 +445,7 @@ namespace MetroGraphicsPackage
             base.OnKeyDown(e);
         }
 
-        private void Border_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
+        private void Grid_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
             DragMove();
         }
