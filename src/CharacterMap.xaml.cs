@@ -14,7 +14,7 @@ using Syncfusion.Windows.Shared;
 namespace MetroGraphicsPackage
 {
     /// <summary>
-    /// Interaction logic for CaracterMap.xaml
+    /// Interaction logic for CharacterMap.xaml
     /// </summary>
     /// 
     public partial class CharacterMap
@@ -143,8 +143,7 @@ namespace MetroGraphicsPackage
                             characterMap = glyph.CharacterToGlyphMap;
 
                             printableCharacters =
-                                (from kv in characterMap
-                                 select kv).Where(kv => IsPrintable(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
+                                characterMap.Where(kv => IsPrintable(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value);
 
                             characterIndex = 0;
                             Repaint(0);
