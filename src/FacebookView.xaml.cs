@@ -77,17 +77,17 @@ namespace MetroGraphicsPackage
                 document.Add(xElement);
                 document.Save(path);
             }
-            XDocument item = XDocument.Load(path);
+            XDocument config = XDocument.Load(path);
             // Only the first IconProjects element is updated; if the file exists without one, the
             // setting is silently not stored but the file is still rewritten.
-            XElement xel = item.Descendants(XName.Get("IconProjects")).FirstOrDefault();
-            if (xel != null)
+            XElement element = config.Descendants(XName.Get("IconProjects")).FirstOrDefault();
+            if (element != null)
             {
                 // The bool is written as "true" or "false"; any other attributes already on the
                 // element are kept.
-                xel.SetAttributeValue(XName.Get("ShowFacebookAlert"), showAlert);
+                element.SetAttributeValue(XName.Get("ShowFacebookAlert"), showAlert);
             }
-            item.Save(path);
+            config.Save(path);
         }
         /// <summary>
         /// This will trigger the show facebook alert
