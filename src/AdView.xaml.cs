@@ -17,8 +17,8 @@ namespace MetroGraphicsPackage
         }
 
         /// <summary>
-        /// Runs on every move over the button. The !IsOpen guard keeps an open tip from being placed
-        /// and opened again each time.
+        /// Runs on every move over the button. The !IsOpen guard keeps an open tip from being
+        /// placed and opened again each time.
         /// </summary>
         private void Button_MouseMove(object sender, System.Windows.Input.MouseEventArgs e)
         {

@@ -236,9 +236,9 @@ namespace MetroGraphicsPackage
                 }
                 else
                 {
-                    // The text is appended at the end. Because inserting is set, the selection change
-                    // from replacing Text does not overwrite caretindex, which instead advances by
-                    // one.
+                    // The text is appended at the end. Because inserting is set, the selection
+                    // change from replacing Text does not overwrite caretindex, which instead
+                    // advances by one.
                     inserting = true;
                     text.Text = text.Text.Insert(text.Text.Length, _text);
                     caretindex++;

@@ -124,11 +124,11 @@ namespace MetroGraphicsPackage
         int index;
 
         /// <summary>
-        /// Each tick places the item at index in the sorted view, reusing an existing container when
-        /// there is one or inserting otherwise. Once every item is placed, leftovers from the previous
-        /// category are removed one per tick from the end, and then the timer stops. Example: 10
-        /// old items and 6 new ones take 6 filling ticks, then 4 ticks that remove indices 9 to 6,
-        /// then one tick that stops.
+        /// Each tick places the item at index in the sorted view, reusing an existing container
+        /// when there is one or inserting otherwise. Once every item is placed, leftovers from the
+        /// previous category are removed one per tick from the end, and then the timer stops.
+        /// Example: 10 old items and 6 new ones take 6 filling ticks, then 4 ticks that remove
+        /// indices 9 to 6, then one tick that stops.
         /// </summary>
         void timer_Tick(object sender, EventArgs e)
         {
